@@ -1,0 +1,5 @@
+public interface MPLobbyListener
+{
+    void SetLobbyStatusMessage(string message);
+    void HideLobby();
+}

@@ -1,0 +1,7 @@
+public enum PawnColor
+{
+    RED,
+    BLUE,
+    YELLOW,
+    GREEN
+}

@@ -1,0 +1,4 @@
+public interface PawnEvents
+{
+    void MoveFinished(Pawn pawn);
+}
