@@ -185,6 +185,12 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>The active objects at the top of the hierarchy, in creation order.</summary>
+        public static IEnumerable<GameObject> Roots()
+        {
+            return Live().Where(go => go.transform.parent == null && go.activeInHierarchy);
+        }
+
         internal static IEnumerable<GameObject> Live()
         {
             return objects.ToArray().Where(go => !go.destroyed);

@@ -154,6 +154,11 @@ namespace UnityEngine
             return components.OfType<T>().FirstOrDefault();
         }
 
+        public T[] GetComponents<T>()
+        {
+            return components.OfType<T>().ToArray();
+        }
+
         /// <summary>A name, or a path "a/b" from a root; active objects only.</summary>
         public static GameObject Find(string name)
         {
