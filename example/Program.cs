@@ -10,8 +10,13 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    public static void Main()
+    /// <summary>"--seed N" seeds Random, so that a session replays the same rolls.</summary>
+    public static void Main(string[] args)
     {
+        if (args.Length == 2 && args[0] == "--seed")
+        {
+            UnityEngine.Random.InitState(int.Parse(args[1]));
+        }
         Scenes.Register();
         SceneManager.LoadScene("home");
         Host.Step();
