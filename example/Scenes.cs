@@ -112,6 +112,7 @@ public static class Scenes
         daily.timer = Make("Timer", daily.gameObject, false);
         daily.textLabel = Label("Label", daily.timer);
         daily.spinnerWheel = Make("Wheel", daily.gameObject, false);
+        daily.spinnerWheel.AddComponent<SpinnerWheel>().daily = daily;
 
         GameObject local = Make("LocalGames", null, false);
         GameObject colors = Make("Colors", null, false);

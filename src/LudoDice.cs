@@ -30,6 +30,19 @@ public class LudoDice : MonoBehaviour {
 	List<int> _history;
 
 	public void LoadInfo() {
+		// The own seat shows the signed-in user, another seat the participant that its
+		// OpponentPhoto loaded in the waiting room.
+		if(owner.playerID == MultiplayerController.Instance.myParticipantID) {
+			playerName.text = Social.localUser.userName;
+			playerPhoto.texture = MultiplayerController.Instance.GetMyProfilePhoto();
+			return;
+		}
+		foreach(OpponentPhoto photo in FindObjectsOfType<OpponentPhoto>()) {
+			if(photo.participantID == owner.playerID) {
+				playerName.text = photo.nameLabel.text;
+				playerPhoto.texture = photo.profilePhoto.texture;
+			}
+		}
 	}
 
 	public void SetInput(int number) {

@@ -320,6 +320,7 @@ public class MultiplayerController : RealTimeMultiplayerListener  {
 	public Texture2D GetMyProfilePhoto () {
 		Texture2D _myProfilePicture = null;
 		if(IsAuthenticated()) {		
+			_myProfilePicture = Social.localUser.image;
 		}
 		return _myProfilePicture;
 	}

@@ -74,8 +74,25 @@ public class Player : MonoBehaviour
     }
 
 
+    /// <summary>
+    /// Repeats every 3 s online. A seat whose participant is no longer connected is reported once
+    /// as having left, unless the game is already over.
+    /// </summary>
     private void UpdatePresence()
     {
+        if (hasLeft || PlayersManager.defaultManager.isGameOver)
+        {
+            return;
+        }
+        foreach (var participant in MultiplayerController.Instance.GetAllPlayers())
+        {
+            if (participant.ParticipantId == playerID)
+            {
+                lastSeen = Time.timeSinceLevelLoad;
+                return;
+            }
+        }
+        MultiplayerController.Instance.updateListener.PlayerLeftRoom(playerID);
     }
 
     public void ShowMessage(short messageIndex)
