@@ -46,7 +46,7 @@ public class GameOver : MonoBehaviour
             playerLabels[3].transform.parent.gameObject.SetActive(!(PlayersManager.numberOfPlayers == 3));
             panel2.SetActive(true);
             // If the winners and losers don't account for every player, each active player not
-            // among the winners is counted as a loser.
+            // among the winners or the losers is counted as a loser.
             if ((PlayersManager.defaultManager.winners.Count + PlayersManager.defaultManager.loosers.Count) < PlayersManager.numberOfPlayers)
             {
                 foreach (Player player in PlayersManager.defaultManager.activePlayers)
@@ -60,7 +60,7 @@ public class GameOver : MonoBehaviour
                             break;
                         }
                     }
-                    if (!add)
+                    if (!add && !PlayersManager.defaultManager.loosers.Contains(player))
                     {
                         PlayersManager.defaultManager.loosers.Add(player);
                     }

@@ -59,7 +59,8 @@ namespace UnityEngine
 
         public static void LogException(Exception e)
         {
-            Print("Exception: " + e.GetType().Name + ": " + e.Message + " (in " + e.TargetSite?.DeclaringType?.Name + "." + e.TargetSite?.Name + ")");
+            string where = e.StackTrace?.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => !l.StartsWith("at System."));
+            Print("Exception: " + e.GetType().Name + ": " + e.Message + " " + where);
         }
 
         /// <summary>Clears every object, timer, scene, setting and service between tests.</summary>
