@@ -46,9 +46,18 @@ public class RuleTests
         Assert.Equal(0, pawn.worldPosition);
         Assert.True(red.pawns.Skip(1).All(p => p.isLocked));
         Assert.True(red.myDice.isMyTurn);
+        red.myDice.StopRolling(6);
+        Host.Run(1);
+        Assert.True(red.pawns[1].isLocked);
+        Assert.False(Host.Tap(manager.activePlayers[1].pawns[0].gameObject));
+        Game.Click("Board/Red/Pawn1");
+        Host.Run(2);
+        Assert.False(red.pawns[1].isLocked);
+        Assert.Equal(1, pawn.travelledSteps);
 
         Game.Place(pawn, 54);
         red.myDice.StopRolling(3);
+        Game.Click("Board/Red/Pawn0");
         Host.Run(2);
         Assert.True(pawn.hasWon());
         Assert.Equal(1, red.pawnsFinished);

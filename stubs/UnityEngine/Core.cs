@@ -350,8 +350,8 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public readonly HashSet<string> triggers = new HashSet<string>();
-        public readonly Dictionary<string, int> integers = new Dictionary<string, int>();
+        readonly HashSet<string> triggers = new HashSet<string>();
+        readonly Dictionary<string, int> integers = new Dictionary<string, int>();
 
         public void SetTrigger(string name)
         {

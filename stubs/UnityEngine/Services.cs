@@ -128,7 +128,8 @@ namespace UnityEngine.Advertisements
 {
     public static class Advertisement
     {
-        public static bool isInitialized { get; private set; }
+        static bool isInitialized;
+
         public static int shownCount { get; private set; }
 
         public static void Initialize(string gameId, bool testMode)
