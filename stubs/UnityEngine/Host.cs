@@ -239,11 +239,6 @@ namespace UnityEngine
             {
                 return;
             }
-            if (outer != null)
-            {
-                outer.AddRange(made);
-                return;
-            }
             foreach (GameObject go in made)
             {
                 go.pending = false;
