@@ -109,10 +109,10 @@ public class GameOver : MonoBehaviour
             {
                 for (int i = PlayersManager.defaultManager.loosers.Count - 1; i > -1; i--)
                 {
-                    // Losers fill the slots from the bottom upward: loser 0 goes in slot 3, loser
-                    // 1 in slot 2.
-                    playerLabels[3 - i].text = PlayersManager.defaultManager.loosers[i].myDice.playerName.text;
-                    playerImages[3 - i].texture = PlayersManager.defaultManager.loosers[i].myDice.playerPhoto.texture;
+                    // Losers fill the shown slots from the bottom upward: with four players loser
+                    // 0 goes in slot 3, loser 1 in slot 2.
+                    playerLabels[PlayersManager.numberOfPlayers - 1 - i].text = PlayersManager.defaultManager.loosers[i].myDice.playerName.text;
+                    playerImages[PlayersManager.numberOfPlayers - 1 - i].texture = PlayersManager.defaultManager.loosers[i].myDice.playerPhoto.texture;
                 }
             }
 

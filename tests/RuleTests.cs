@@ -166,5 +166,6 @@ public class RuleTests
         Object.FindObjectOfType<TempScript>().gameOverUI.SetActive(true);
         Assert.Equal(1000 + share, CoinsBank.GetCoins());
         Assert.Equal("Ann", Game.Text("Board/GameOver/Ranking/Place" + (place + 1) + "/Name"));
+        Assert.Equal(manager.loosers[0].myDice.playerName.text, Game.Text("Board/GameOver/Ranking/Place" + seats + "/Name"));
     }
 }
