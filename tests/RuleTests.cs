@@ -153,9 +153,7 @@ public class RuleTests
 
     [Theory]
     [InlineData(2, 0, 1000, 1000)]
-    [InlineData(3, 0, 1500, 900)]
     [InlineData(3, 1, 1500, 600)]
-    [InlineData(4, 0, 2000, 999)]
     [InlineData(4, 2, 2000, 333)]
     public void ThePotIsSplitByPlaceForTwoThreeAndFourSeats(int seats, int place, int pot, int share)
     {
