@@ -60,6 +60,10 @@ public static class Program
                 {
                     Host.PressKey(key);
                 }
+                else
+                {
+                    Console.WriteLine("Keys: " + string.Join(", ", Enum.GetNames(typeof(KeyCode))));
+                }
                 break;
             case "wait":
                 Host.Run(float.Parse(argument ?? "0", System.Globalization.CultureInfo.InvariantCulture));
