@@ -157,13 +157,13 @@ namespace UnityEngine
                 to = new Quaternion(-to.x, -to.y, -to.z, -to.w);
                 dot = -dot;
             }
-            float angle = (float)(Math.Acos(Math.Min(dot, 1f)) * 2 * 180 / Math.PI);
+            double half = Math.Acos(Math.Min(dot, 1f));
+            float angle = (float)(half * 2 * 180 / Math.PI);
             if (angle <= maxDegreesDelta || angle < 1e-3f)
             {
                 return to;
             }
             float t = maxDegreesDelta / angle;
-            double half = Math.Acos(Math.Min(dot, 1f));
             float a = (float)(Math.Sin((1 - t) * half) / Math.Sin(half));
             float b = (float)(Math.Sin(t * half) / Math.Sin(half));
             return new Quaternion(from.x * a + to.x * b, from.y * a + to.y * b, from.z * a + to.z * b, from.w * a + to.w * b);
