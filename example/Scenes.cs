@@ -139,6 +139,14 @@ public static class Scenes
         store.gameObject.AddComponent<AudioSource>().clip = Clip(1.5f);
         store.gameObject.AddComponent<BannerAd>().images = new[] { Picture("banner1"), Picture("banner2"), Picture("banner3") };
         Btn("Quit", menu, () => Switch(menu, quit));
+        Temp piece = Make("HoppingPiece", menu).AddComponent<Temp>();
+        Vector3[] stops = { new Vector3(2, 0, 0), Vector3.zero, new Vector3(0, 2, 0), new Vector3(2, 2, 0) };
+        piece.waypoints = new Transform[stops.Length];
+        for (int i = 0; i < stops.Length; i++)
+        {
+            piece.waypoints[i] = Make("Stop" + (i + 1), menu).transform;
+            piece.waypoints[i].position = stops[i];
+        }
 
         PlayerNames form = names.AddComponent<PlayerNames>();
         InputField[] fields = new InputField[4];
@@ -235,6 +243,7 @@ public static class Scenes
         GameObject board = create.playScene = Make("Board", null, false);
         PlayersManager manager = board.AddComponent<PlayersManager>();
         TempScript temp = board.AddComponent<TempScript>();
+        board.AddComponent<ProfilePhotoDownloader>();
         LudoBoard ludo = board.AddComponent<LudoBoard>();
         ludo.safePoints = new Waypoint[0];
         ludo.worldWaypoints = new Waypoint[52];

@@ -126,6 +126,8 @@ public class CreateRoom : MonoBehaviour
     {
         MultiplayerController.Instance.LeaveGame();
         PlayersManager.isMultiplayer = false;
+        // The pot shrinks to two seats, so the stake stays the one that was chosen.
+        PlayersManager.prize = PlayersManager.prize / PlayersManager.numberOfPlayers * 2;
         PlayersManager.numberOfPlayers = 2;
         PlayersManager.vsComputer = true;
         SceneLoader.LoadScene("play", false);

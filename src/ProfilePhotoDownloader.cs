@@ -12,7 +12,7 @@ public class ProfilePhotoDownloader : MonoBehaviour
         if (MultiplayerController.Instance.IsAuthenticated())
         {
             // The image load is started only when signed in and the image is not yet loaded.
-            GooglePlayGames.BasicApi.Multiplayer.Player localPlayer = PlayGamesPlatform.Instance.RealTime.GetSelf().Player;
+            GooglePlayGames.BasicApi.Multiplayer.Player localPlayer = PlayGamesPlatform.Instance.RealTime.GetSelf()?.Player;
             if (localPlayer != null && localPlayer.image == null)
             {
                 StartCoroutine(localPlayer.LoadImage());

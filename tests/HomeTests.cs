@@ -18,6 +18,19 @@ public class HomeTests
     }
 
     [Fact]
+    public void MenuPieceHopsFromOneWaypointToTheNext()
+    {
+        Game.Start();
+        Temp piece = UnityEngine.Object.FindObjectOfType<Temp>();
+        Host.Run(0.5f);
+        Assert.True(piece.transform.position.y > 0.9f);
+        Host.Run(0.6f);
+        Assert.Equal(1, piece.index);
+        Host.Run(3.4f);
+        Assert.Equal(0, piece.index);
+    }
+
+    [Fact]
     public void HourlyRewardPaysOnceAnHour()
     {
         Game.Start();

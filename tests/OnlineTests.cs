@@ -17,6 +17,7 @@ public class OnlineTests
         Assert.Equal("Local Player", Game.Text("Board/RedPanel/Dice/Name"));
         Assert.Equal("user2", Game.Text("Board/YellowPanel/Dice/Name"));
         Assert.NotNull(manager.activePlayers[1].myDice.playerPhoto.texture);
+        Assert.NotNull(MultiplayerController.Instance.GetSelf().Player.image);
         Assert.Same(manager.activePlayers[0], manager.me);
         Assert.Equal(900, CoinsBank.GetCoins());
     }
@@ -25,7 +26,7 @@ public class OnlineTests
     public void WaitingRoomTimesOutLeavesTheRoomAndOffersTheComputer()
     {
         Game.Start();
-        Game.Click("Menu/Online", "Online/TwoPlayers", "Stake/OK");
+        Game.Click("Menu/Online", "Online/FourPlayers", "Stake/AllIn");
         Host.Run(34);
         Assert.True(Game.Shown("WaitingRoom/TimeOut"));
         Assert.Contains("Room left", Host.log);
@@ -34,6 +35,8 @@ public class OnlineTests
         Host.Run(7);
         Assert.False(PlayersManager.isMultiplayer);
         Assert.True(PlayersManager.defaultManager.activePlayers[1].isCPU);
+        Assert.Equal(2000, PlayersManager.prize);
+        Assert.Equal(0, CoinsBank.GetCoins());
     }
 
     [Fact]

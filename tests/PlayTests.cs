@@ -80,6 +80,7 @@ public class PlayTests
     public void PauseFreezesAnOfflineGameWithAnAdAndResumes()
     {
         PlayersManager manager = Game.VsComputer();
+        Assert.DoesNotContain(Host.log, l => l.StartsWith("Exception"));
         Game.Click("Board/PauseButton");
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(2, Advertisement.shownCount);
@@ -89,7 +90,9 @@ public class PlayTests
         Host.PressKey(KeyCode.Escape);
         Assert.Equal(1, Time.timeScale);
         Assert.True(Game.Shown("Board/PauseButton"));
-        Game.Click("Board/PauseButton", "Board/Pause/Home");
+        Host.PressKey(KeyCode.Escape);
+        Assert.True(Game.Shown("Board/Pause"));
+        Game.Click("Board/Pause/Home");
         Host.Run(3);
         Assert.Equal("home", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.Equal(3, Advertisement.shownCount);

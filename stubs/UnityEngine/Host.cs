@@ -102,9 +102,11 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (MonoBehaviour script in Scripts())
+            // The pass goes over the scripts enabled when it began: one turned on during it gets
+            // its first Update in the next frame.
+            foreach (MonoBehaviour script in Scripts().Where(s => s.started && s.enabledSent).ToArray())
             {
-                if (script.started && script.enabledSent)
+                if (script.enabledSent)
                 {
                     Send(script, "Update");
                 }

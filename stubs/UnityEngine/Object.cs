@@ -88,7 +88,7 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            transform = new Transform();
+            transform = new Transform { name = name };
             transform.gameObject = this;
             Host.Register(this);
         }
