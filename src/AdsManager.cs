@@ -16,6 +16,11 @@ public class AdsManager : MonoBehaviour
 
     private void Awake()
     {
+        if (_instance != null && _instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         _instance = this;
         DontDestroyOnLoad(gameObject);
         Advertisement.Initialize(AdSetting.unityGameID, AdSetting.testMode);

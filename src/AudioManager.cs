@@ -35,11 +35,16 @@ public class AudioManager : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Each new copy replaces Instance and survives scene loads. An earlier copy is not destroyed,
-    /// so a later AudioManager becomes Instance while the old one keeps running.
+    /// The first copy becomes Instance and survives scene loads. A later copy, such as the one in
+    /// the home scene when it loads again, is destroyed.
     /// </summary>
     private void Awake()
     {
+        if (_instance != null && _instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         _instance = this;
         DontDestroyOnLoad(gameObject);
     }

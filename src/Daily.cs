@@ -16,6 +16,10 @@ public class Daily : MonoBehaviour {
             DateTime time = DateTime.Parse(PlayerPrefs.GetString("daily"));
             TimeSpan timeDifference = time.Subtract(DateTime.Now);
             textLabel.text = timeDifference.Hours + ":" + timeDifference.Minutes + ":" + timeDifference.Seconds;
+            if (timeDifference <= TimeSpan.Zero)
+            {
+                timer.SetActive(false);
+            }
         }
     }
 

@@ -14,6 +14,9 @@ public class Hourly : MonoBehaviour {
 			DateTime IAP = DateTime.Parse(PlayerPrefs.GetString ("hourly"));
 			TimeSpan t2 = IAP.Subtract (DateTime.Now);
 			textLabel.text = "0" + t2.Hours + ":" + t2.Minutes + ":" + t2.Seconds;
+			if (t2 <= TimeSpan.Zero) {
+				timer.SetActive (false);
+			}
 		}
 	}
 

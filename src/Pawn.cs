@@ -228,6 +228,7 @@ public class Pawn : MonoBehaviour
             timer += Time.deltaTime / time;
             yield return null;
         }
+        transform.position = currentTarget.position;
         // Counters change only on landing, so travelledSteps and worldPosition always match a
         // reached waypoint.
         stepsToMove--;

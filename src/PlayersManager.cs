@@ -84,8 +84,8 @@ public class PlayersManager : MonoBehaviour
 
     /// <summary>
     /// The hasLeft check makes repeat calls for the same ID do nothing. Every other departure moves
-    /// the local finishing place up by one. The turn moves on only while more than one seat
-    /// remains.
+    /// the local finishing place up by one. The turn moves on only when the departed seat held it
+    /// and more than one seat remains.
     /// </summary>
     public void SetPlayerLeft(string playerId)
     {
@@ -101,7 +101,7 @@ public class PlayersManager : MonoBehaviour
                 {
                     me.winPosition--;
                 }
-                if (remainingPlayers > 1)
+                if (remainingPlayers > 1 && activePlayers[i] == currentPlayer)
                     StartCoroutine(NextTurn(false));
                 break;
             }

@@ -47,7 +47,7 @@ public class ProfilePhoto : MonoBehaviour
             {
                 return;
             }
-            rankLabel.text = lb.scores.Rank.ToString();
+            rankLabel.text = lb.localUserScore.rank.ToString();
         });
     }
 }

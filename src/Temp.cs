@@ -29,6 +29,7 @@ public class Temp : MonoBehaviour {
 
 			yield return null;
 		}
+		transform.position = dest;
 
 		// Cleared before chaining, else the next Hop would exit at once.
 		hopping = false;

@@ -40,12 +40,18 @@ public class HomeTests
         Game.Click("Menu/Hourly");
         Assert.Equal(1025, CoinsBank.GetCoins());
 
+        PlayerPrefs.SetString("hourly", DateTime.Now.AddSeconds(-1).ToString());
+        Host.Step();
+        Assert.False(Game.Shown("Menu/Hourly/Timer"));
+        Game.Click("Menu/Hourly");
+        Assert.Equal(1050, CoinsBank.GetCoins());
+
         PlayerPrefs.SetString("hourly", DateTime.Now.AddMinutes(-1).ToString());
         Game.Click("Menu/Local");
         Host.PressKey(KeyCode.Escape);
         Assert.False(Game.Shown("Menu/Hourly/Timer"));
         Game.Click("Menu/Hourly");
-        Assert.Equal(1050, CoinsBank.GetCoins());
+        Assert.Equal(1075, CoinsBank.GetCoins());
     }
 
     [Fact]

@@ -124,6 +124,8 @@ public class OnlineTests
     {
         PlayersManager manager = Game.Online(4);
         PlayGamesPlatform.Instance.RealTime.Leave("p3");
+        Host.Run(0.5f);
+        Assert.Equal(0, manager.currentPlayerIndex);
         Assert.True(Game.Seat("Blue").hasLeft);
         Assert.Equal("LEFT", Game.Text("Board/BluePanel/Dice/Lock/Label"));
         Assert.False(manager.isGameOver);

@@ -96,5 +96,7 @@ public class PlayTests
         Host.Run(3);
         Assert.Equal("home", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.Equal(3, Advertisement.shownCount);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<AudioManager>());
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<AdsManager>());
     }
 }

@@ -99,7 +99,7 @@ namespace GooglePlayGames
     public class Leaderboard : ILeaderboard
     {
         public string id { get; set; }
-        public IScore[] scores { get; } = new IScore[0];
+        public IScore localUserScore { get; }
 
         public void SetUserFilter(string[] userIDs)
         {

@@ -63,9 +63,17 @@ namespace UnityEngine
             Print("Exception: " + e.GetType().Name + ": " + e.Message + " " + where);
         }
 
-        /// <summary>Clears every object, timer, scene, setting and service between tests.</summary>
+        /// <summary>
+        /// Clears every object, timer, scene, setting and service between tests. The objects count
+        /// as destroyed, so what a script's static field still holds reads as null, as after a restart.
+        /// </summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = go.transform.destroyed = true;
+                go.components.ForEach(c => c.destroyed = true);
+            }
             objects.Clear();
             routines.Clear();
             timers.Clear();

@@ -23,12 +23,13 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IScore
     {
+        int rank { get; }
     }
 
     public interface ILeaderboard
     {
         string id { get; set; }
-        IScore[] scores { get; }
+        IScore localUserScore { get; }
         void SetUserFilter(string[] userIDs);
         void LoadScores(Action<bool> callback);
     }
